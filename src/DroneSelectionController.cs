@@ -38,8 +38,7 @@ public class DroneSelectionController : MonoBehaviour
             worldName = w.name;
         text.text = dc.name + "|" + worldName + "|" + dc.joules + "kJ";
 
-        // Once a drone's charge reaches zero its button is disabled for good, since nothing here
-        // turns it back on.
+        // At zero charge the button is disabled until the drone is recharged.
         if (dc.joules <= 0)
         {
             button.enabled = false;
@@ -47,6 +46,7 @@ public class DroneSelectionController : MonoBehaviour
         }
         else
         {
+            button.enabled = true;
             text.color = Color.white;
         }
     }

@@ -51,8 +51,8 @@ public class OutputController : MonoBehaviour
         if (textField.isActiveAndEnabled)
         {
             int lineCount = s.Length - s.Replace(Environment.NewLine, string.Empty).Length;
-            // Counts one line per message, whatever newlines it contains.
-            currentLines++;
+            // Counts every line the message adds.
+            currentLines += lineCount / Environment.NewLine.Length + 1;
 
             while (currentLines > maxLines)
             {
@@ -64,14 +64,12 @@ public class OutputController : MonoBehaviour
 
             StringReader str = new StringReader(s);
             string line = string.Empty;
-            // ReadLine returns null after the last line, so the loop appends one extra empty
-            // coloured line.
-            do
+            // ReadLine returns null after the last line, which is not appended.
+            while ((line = str.ReadLine()) != null)
             {
-                line = str.ReadLine();
                 textField.text += Environment.NewLine;
                 textField.text += "<color=" + color + ">" + line + "</color>";
-            } while (line != null);
+            }
         }
         else
         {
