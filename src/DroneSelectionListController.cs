@@ -29,11 +29,10 @@ public class DroneSelectionListController : MonoBehaviour
         {
             foreach(DroneSelectionController entry in entries)
             {
-                // The entry stays in the list after Destroy, so the count check stays unequal
-                // until entries is pruned.
                 if (!Game.instance.drones.Contains(entry.dc))
                     Destroy(entry.gameObject);
             }
+            entries.RemoveAll(entry => !Game.instance.drones.Contains(entry.dc));
         }
 
         if (entries.Count < Game.instance.drones.Count)

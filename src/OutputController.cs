@@ -57,8 +57,9 @@ public class OutputController : MonoBehaviour
             while (currentLines > maxLines)
             {
                 currentLines--;
-                // Removes text up to and including the first newline, i.e. the oldest line.
-                int index = textField.text.IndexOf(Environment.NewLine);
+                // Removes text up to and including the first newline after the text's start
+                // (lines begin with one), i.e. the oldest line.
+                int index = textField.text.IndexOf(Environment.NewLine, 1);
                 textField.text = textField.text.Substring(index + Environment.NewLine.Length);
             }
 

@@ -60,7 +60,7 @@ public class ParseInput : MonoBehaviour
                         // turns.
                         try
                         {
-                            d = float.Parse(strings[i + 1]);
+                            d = float.Parse(strings[i + 1], System.Globalization.CultureInfo.InvariantCulture);
                             i++;
                         }
                         catch (Exception)

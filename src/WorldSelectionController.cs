@@ -19,6 +19,8 @@ public class WorldSelectionController : MonoBehaviour {
 
     public void OnClick() {
         var dc = DroneController.active;
+        if (dc == null)
+            return;
 
         int dcWorldIndex = dc.worldIndex;
 

@@ -92,6 +92,11 @@ public class GameTests
         Assert.Same(empty, Drone);
         Assert.Equal((10, 50 - 1 - 10), (empty.joules, refueler.joules));
         Assert.Equal(Color.white, entry.color);
+
+        // A drone taken off the register loses its entry; one made later gets its own.
+        Game.instance.drones.Remove(refueler);
+        Play("/New Drone", "/Create");
+        Assert.Equal(Game.instance.drones, Object.FindObjectsOfType<DroneSelectionController>().Select(e => e.dc));
     }
 
     [Fact]
@@ -157,8 +162,7 @@ public class GameTests
         Assert.Equal("\n<color=#999999ff>fd</color>", ConsoleText);
         Play("help", "help", "foo");
         string[] lines = ConsoleText.Split('\n');
-        // Give or take the line break the text begins with.
-        Assert.InRange(lines.Length, 30, 31);
+        Assert.Equal(30, lines.Length);
         Assert.Equal("<color=#ff0000ff>Unknown Command: foo. Input 'help' to receive assistance.</color>", lines.Last());
         Assert.Contains("<color=#ffffffff>transfer [amount] *kJ</color>", lines);
     }
