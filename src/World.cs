@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 public class World : MonoBehaviour {
-    [System.FlagsAttribute]
+    [System.Flags]
     public enum BlockMask {
         None = 0,
         Wall = 1,
@@ -12,13 +12,13 @@ public class World : MonoBehaviour {
         Warp = 8,
 
         /// <summary>
-        /// The literal 1 is Wall, so walls, holes and drones all block; warps do not.
+        /// Walls, holes and drones all block; warps do not.
         /// </summary>
-        Impassable = 1 | Drone | Hole,
+        Impassable = Wall | Drone | Hole,
         /// <summary>
         /// Holes are left out here, so they can be crossed when the claw is in use.
         /// </summary>
-        ImpassableWithClaw = 1 | Drone,
+        ImpassableWithClaw = Wall | Drone,
         CannotDrop = Wall | Hole | Drone | Warp,
     }
 
@@ -27,7 +27,7 @@ public class World : MonoBehaviour {
     public WorldGenConfig configuration;
     public int configurationIndex;
     static int _currentWorldIndex = -1;
-    public static World.OnWorldChangeDelegate onWorldChange;
+    public static OnWorldChangeDelegate onWorldChange;
     public int distanceFromCore;
 
     [Header("Debug")]
