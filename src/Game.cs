@@ -85,8 +85,8 @@ public class Game : MonoBehaviour
 
         // Single camera drones render through their own camera; every other class uses the main
         // camera.
-        mainCamera.GetComponent<Camera>().enabled = !(currentDrone.camClass == CameraClass.Single);
-        currentDrone.GetComponentInChildren<Camera>().enabled = (currentDrone.camClass == CameraClass.Single);
+        mainCamera.GetComponent<Camera>().enabled = currentDrone.camClass != CameraClass.Single;
+        currentDrone.GetComponentInChildren<Camera>().enabled = currentDrone.camClass == CameraClass.Single;
 
         // Parents the main camera to the drone so it follows it, offset by the current world's
         // height.
@@ -130,7 +130,7 @@ public class Game : MonoBehaviour
         // GetWorld generates the world on first access, so it exists before being shown.
         World nextWorld = GetWorld(current);
         if (nextWorld != null)
-            worlds[current].world.gameObject.SetActive(true);
+            nextWorld.gameObject.SetActive(true);
     }
 
     /// <summary>

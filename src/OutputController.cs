@@ -64,7 +64,7 @@ public class OutputController : MonoBehaviour
             }
 
             StringReader str = new StringReader(s);
-            string line = string.Empty;
+            string line;
             // ReadLine returns null after the last line, which is not appended.
             while ((line = str.ReadLine()) != null)
             {

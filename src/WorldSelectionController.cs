@@ -37,7 +37,7 @@ public class WorldSelectionController : MonoBehaviour {
         if (dc == null) {
             cost.text = string.Empty;
         } else {
-            int dcWorldIndex = DroneController.active.worldIndex;
+            int dcWorldIndex = dc.worldIndex;
 
             // The jump is rebuilt every frame only to read its cost for the label; it is never
             // enqueued here.
